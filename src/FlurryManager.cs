@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Analytics events. The analytics service is not here, so each event is written to the log as one
+/// line: "Flurry: <event> {key: value, key: value}".
+/// </summary>
+public class FlurryManager
+{
+	private static FlurryManager m_globalRef = null;
+
+	public Dictionary<string, string> m_FlurryAttributeDict = new Dictionary<string, string>();
+	private Dictionary<string, string> m_flurryDict = new Dictionary<string, string>();
+
+	public static FlurryManager SharedInstance()
+	{
+		if (m_globalRef == null)
+		{
+			m_globalRef = new FlurryManager();
+		}
+		return m_globalRef;
+	}
+
+	public Dictionary<string, string> FlurryDict
+	{
+		get { return m_flurryDict; }
+	}
+
+	public void LogEvent(FlurryEventType type, FlurryEvent flurryEvent, bool timed)
+	{
+		LogEventWithParameter(type, flurryEvent, m_flurryDict, timed);
+	}
+
+	public void LogEventWithParameter(FlurryEventType type, FlurryEvent flurryEvent, Dictionary<string, string> parameters, bool timed)
+	{
+		StringBuilder line = new StringBuilder("Flurry: ");
+		line.Append(flurryEvent.ToString()).Append(" {");
+		bool first = true;
+		foreach (KeyValuePair<string, string> pair in parameters)
+		{
+			if (!first)
+			{
+				line.Append(", ");
+			}
+			line.Append(pair.Key).Append(": ").Append(pair.Value);
+			first = false;
+		}
+		line.Append("}");
+		Debug.Log(line.ToString());
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GamePlay : MonoBehaviour
+{
+	public enum GamePlayStates
+	{
+		Playing,
+		BoosterBomber,
+		BoosterSwapper,
+		BoosterReplacer
+	}
+
+	public GamePlayStates GamePlayState;
+}

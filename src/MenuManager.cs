@@ -1,0 +1,19 @@
+public class MenuManager
+{
+	public enum MenuStates
+	{
+		LevelBegin,
+		LocationMap,
+		LevelMap,
+		TransistionPanel,
+		FacebookConnect,
+		CollectableShare,
+		SimpleAlert,
+		SimpleImageAlert,
+		AssetDownloadUI,
+		BoosterTipsUI,
+		MannatEndUI,
+		RewardVideoUI,
+		SocialNetworkLogin
+	}
+}
