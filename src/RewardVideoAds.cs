@@ -17,10 +17,6 @@ public class RewardVideoAds : MonoBehaviour
 	void Awake()
 	{
 		m_globalRef = this;
-		if (m_VMAX_ANDROID == null)
-		{
-			m_VMAX_ANDROID = GetComponent<AndroidVMAXUnityRewardVideo>();
-		}
 	}
 
 	public void onRewardVideoCompleted()
