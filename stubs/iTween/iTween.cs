@@ -43,9 +43,8 @@ public class iTween : MonoBehaviour
 			else if(m_kind == Kind.Move)
 			{
 				m_start = transform.localPosition;
+				// The stand-in has no world space, so a position is local whether or not "islocal" says so.
 				m_end = (Vector3)m_args["position"];
-				if(!(m_args.Contains("islocal") && (bool)m_args["islocal"]))
-					m_end = WorldToLocal(m_end);
 			}
 			else
 			{
@@ -73,19 +72,6 @@ public class iTween : MonoBehaviour
 			Send("oncomplete", null, false);
 			Destroy(this);
 		}
-	}
-
-	// The stand-in has no rotation: a parent's world position and scale make up the whole transform.
-	Vector3 WorldToLocal(Vector3 world)
-	{
-		Vector3 origin = Vector3.zero;
-		Vector3 scale = Vector3.one;
-		for(Transform p = transform.parent; p != null; p = p.parent)
-		{
-			origin = p.localPosition + new Vector3(origin.x * p.localScale.x, origin.y * p.localScale.y, origin.z * p.localScale.z);
-			scale = new Vector3(scale.x * p.localScale.x, scale.y * p.localScale.y, scale.z * p.localScale.z);
-		}
-		return new Vector3((world.x - origin.x) / scale.x, (world.y - origin.y) / scale.y, (world.z - origin.z) / scale.z);
 	}
 
 	void Send(string key, object arg, bool withArg)
