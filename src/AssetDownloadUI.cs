@@ -202,6 +202,7 @@ public class AssetDownloadUI : UserInterface
                 if (val)
                 {
                     AssetBundleManager.SharedInstance().StopDownloadInProgress();
+                    isDownloading = false;
                     base.closeAction();
                 }
             }

@@ -923,7 +923,7 @@ public class ContestManager : IDisposable
 		DateTime expireTime = System.DateTime.Now;
 		if(m_contestDetails != null)
 		{
-			if(!m_contestDetails.ContainsKey("isExpired"))
+			if(!m_contestDetails.ContainsKey("isExpired") || !(bool)m_contestDetails["isExpired"])
 			{
 				if(m_contestDetails.ContainsKey("expires_on"))
 				{
@@ -934,7 +934,7 @@ public class ContestManager : IDisposable
 					DateTime currentTime = System.DateTime.Now;	
 					if(expireTime.Subtract(currentTime).TotalSeconds < 0)
 					{
-						m_contestDetails.Add("isExpired",true);		
+						m_contestDetails["isExpired"] = true;		
 					}
 				}
 			}			

@@ -60,7 +60,6 @@ public class MannatEndUI : UserInterface
 	{
 		m_gaurav.SetActive(false);
 		m_passport.SetActive(false);
-		m_description.text = GameConfigManager.SharedInstance().getLocalizedString("mannat_30_desc");
 		text.gameObject.SetActive(false);
 		m_continueButton.SetActive(false);
 	}
