@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 /// <summary>
@@ -34,19 +33,11 @@ public class FlurryManager
 
 	public void LogEventWithParameter(FlurryEventType type, FlurryEvent flurryEvent, Dictionary<string, string> parameters, bool timed)
 	{
-		StringBuilder line = new StringBuilder("Flurry: ");
-		line.Append(flurryEvent.ToString()).Append(" {");
-		bool first = true;
+		List<string> pairs = new List<string>();
 		foreach (KeyValuePair<string, string> pair in parameters)
 		{
-			if (!first)
-			{
-				line.Append(", ");
-			}
-			line.Append(pair.Key).Append(": ").Append(pair.Value);
-			first = false;
+			pairs.Add(pair.Key + ": " + pair.Value);
 		}
-		line.Append("}");
-		Debug.Log(line.ToString());
+		Debug.Log("Flurry: " + flurryEvent.ToString() + " {" + string.Join(", ", pairs) + "}");
 	}
 }

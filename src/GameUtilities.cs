@@ -17,7 +17,6 @@ public class GameUtilities
 
 	public void SaveToFile(string fileName, byte[] data)
 	{
-		Directory.CreateDirectory(Application.persistentDataPath);
 		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, fileName), data);
 	}
 
