@@ -15,11 +15,13 @@ public static class GameScene
 		m_ads.AddComponent<AndroidVMAXInterStitial>();
 		m_ads.AddComponent<AndroidVMAXUnityRewardVideo>();
 		m_ads.AddComponent<FBInterstitialAds>();
-		m_ads.AddComponent<RewardVideoAds>().m_VMAX_ANDROID = m_ads.GetComponent<AndroidVMAXUnityRewardVideo>();
 		m_ads.SetActive(true);
+		// An object of its own, so the SDK's messages to the ads object reach it only through the video script.
+		new GameObject("RewardVideoAds").AddComponent<RewardVideoAds>().m_VMAX_ANDROID = m_ads.GetComponent<AndroidVMAXUnityRewardVideo>();
 
 		new GameObject("NativeAdBanner").AddComponent<AlternateAdDisplay>();
 		new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+		new GameObject("Manager").AddComponent<Manager>().m_gamePlay = new GameObject("GamePlay").AddComponent<GamePlay>();
 
 		m_uiRoot = new GameObject("UIRoot");
 		m_uiRoot.AddComponent<UserInterfaceMangement>();
@@ -29,6 +31,10 @@ public static class GameScene
 		AddScreen<SocialNetworkLogin>(MenuManager.MenuStates.SocialNetworkLogin).gameObject.AddComponent<EnableAllBoxColliderForButton>();
 		AddScreen<SimpleAlert>(MenuManager.MenuStates.SimpleAlert);
 		AddScreen<SimpleAlert>(MenuManager.MenuStates.SimpleImageAlert);
+		// Screens whose own scripts are not in this project.
+		AddScreen<UserInterface>(MenuManager.MenuStates.FacebookConnect);
+		AddScreen<UserInterface>(MenuManager.MenuStates.CollectableShare);
+		AddScreen<UserInterface>(MenuManager.MenuStates.TransistionPanel);
 		MannatEndUI mannatEnd = AddScreen<MannatEndUI>(MenuManager.MenuStates.MannatEndUI);
 		mannatEnd.m_gaurav.AddComponent<UITexture>();
 		mannatEnd.m_continueButton.AddComponent<UIWidget>();

@@ -203,6 +203,8 @@ public class AssetDownloadUI : UserInterface
                 {
                     AssetBundleManager.SharedInstance().StopDownloadInProgress();
                     isDownloading = false;
+                    mActivityIndicator.SetActive(false);
+                    mDownloadButton.SetActive(true);
                     base.closeAction();
                 }
             }

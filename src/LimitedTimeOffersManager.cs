@@ -167,9 +167,8 @@ public class LimitedTimeOffersManager : MonoBehaviour
 			}
 			if(offerId != string.Empty)
 			{
-				// Returns the first server offer in the list, not the one matching the found id;
-				// it assumes "limited_time" holds at least one entry.
-				Dictionary<string, object> offerToreturn = ((List<System.Object>)m_offersConfig["limited_time"])[0] as Dictionary<string, object>;
+				// Returns the listed server offer whose id is the found one.
+				Dictionary<string, object> offerToreturn = ((List<System.Object>)m_offersConfig["limited_time"]).Find(o => ((Dictionary<string, object>)o)["id"].ToString() == offerId) as Dictionary<string, object>;
 				offer = offerToreturn;
 			}
 		}

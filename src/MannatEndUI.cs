@@ -60,6 +60,7 @@ public class MannatEndUI : UserInterface
 	{
 		m_gaurav.SetActive(false);
 		m_passport.SetActive(false);
+		m_description.text = GameConfigManager.SharedInstance().getLocalizedString("mannat_30_desc");
 		text.gameObject.SetActive(false);
 		m_continueButton.SetActive(false);
 	}

@@ -151,11 +151,10 @@ public class RewardVideoUI : UserInterface
 	{
 		if (val == true)
 		{
+			// Set for every product type, so no popup can be closed while its count-up runs.
+			isAnimationRunning = true; 
 			if (mPtype == ProductType.eCoin)
 			{
-				// Only the coin branch sets the busy flag, so gem and energy popups can still be
-				// closed while their count-up runs.
-				isAnimationRunning = true; 
 				// The handler calls eachCoinAnim once per step and addCoinToUser when done; the
 				// account is credited at the end of the animation, not here.
 				m_rewardHandler.linearAnimation(m_offerCoinCount ,addCoinToUser,eachCoinAnim,ProductType.eCoin);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of every screen. UserInterfaceMangement opens it through changePopUpSize, setDetails,
-/// OnEnable, dialogDisplayStarted and dialogDisplayCompleted, in that order; closeAction asks the
+/// Base of every screen. UserInterfaceMangement opens it through changePopUpSize, OnEnable,
+/// setDetails, dialogDisplayStarted and dialogDisplayCompleted, in that order; closeAction asks the
 /// manager to close it, which hands m_uiData to the screen below.
 /// </summary>
 public class UserInterface : MonoBehaviour

@@ -57,8 +57,8 @@ public class UserInterfaceMangement : MonoBehaviour
 		}
 		m_screenStack.Add(new KeyValuePair<MenuManager.MenuStates, UserInterface>(state, screen));
 		screen.changePopUpSize();
-		screen.setDetails(data);
 		screen.gameObject.SetActive(true);
+		screen.setDetails(data);
 		screen.dialogDisplayStarted();
 	}
 

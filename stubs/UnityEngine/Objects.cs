@@ -251,7 +251,7 @@ namespace UnityEngine
 
 	public sealed class Coroutine
 	{
-		readonly MonoBehaviour m_owner;
+		internal readonly MonoBehaviour m_owner;
 		readonly Stack<IEnumerator> m_routines = new Stack<IEnumerator>();
 		float m_resumeAt;
 		WWW m_www;
@@ -284,7 +284,18 @@ namespace UnityEngine
 			while (m_routines.Count > 0)
 			{
 				IEnumerator routine = m_routines.Peek();
-				if (!routine.MoveNext())
+				bool more;
+				try
+				{
+					more = routine.MoveNext();
+				}
+				catch (Exception e)
+				{
+					// As Unity does: the exception is logged and ends this coroutine only.
+					Debug.Log(e);
+					break;
+				}
+				if (!more)
 				{
 					m_routines.Pop();
 					continue;

@@ -78,7 +78,7 @@ namespace UnityEngine
 				{
 					coroutine.m_done = true;
 				}
-				else if (!coroutine.waiting)
+				else if (!coroutine.m_done && !coroutine.waiting)
 				{
 					coroutine.step();
 				}
@@ -171,8 +171,14 @@ namespace UnityEngine
 				if (active)
 				{
 					Enable(mb);
+					continue;
 				}
-				else if (mb.m_awoken && mb.enabled)
+				// Deactivating an object stops its behaviours' coroutines, as in Unity.
+				foreach (Coroutine coroutine in s_coroutines)
+				{
+					coroutine.m_done |= coroutine.m_owner == mb;
+				}
+				if (mb.m_awoken && mb.enabled)
 				{
 					Send(mb, "OnDisable", new object[0]);
 				}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW, bundle cache, AssetBundle and textures: real HTTP GETs through HttpClient, a cache folder, plain assets.
+// Stand-in for Unity's WWW, bundle cache, AssetBundle and textures: real HTTP GETs through HttpClient while the network is reachable, a cache folder, plain assets.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -101,6 +101,11 @@ namespace UnityEngine
 			if (cacheFile != null && File.Exists(cacheFile))
 			{
 				m_bytes = File.ReadAllBytes(cacheFile);
+				m_done = true;
+			}
+			else if (Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				m_error = "Cannot connect to destination host: the network is not reachable";
 				m_done = true;
 			}
 			else

@@ -82,8 +82,8 @@ public class AdsTests : GameTest
 		VMAXPlugin.ViewerClose();
 		Frames(1);
 		Assert.False(ui.gameObject.activeSelf);
-		Assert.Contains("video interrupted, no reward", Log);
-		Assert.Contains("video playback error, no reward", Log);
+		Assert.Single(Regex.Matches(Log, "video interrupted, no reward"));
+		Assert.Single(Regex.Matches(Log, "video playback error, no reward"));
 		Assert.False(SoundManager.SharedInstance().m_isMuted);
 		Assert.False(rv.isRewardVideoDownloaded);
 		FramesUntil(() => rv.isRewardVideoDownloaded);
@@ -135,15 +135,34 @@ public class AdsTests : GameTest
 		Open(new Hashtable { { "product_type", (int)ProductType.eGoldBar }, { "count", "4" }, { "title", "reward_video_gem_title" }, { "description", "reward_video_gem_desc" } });
 		Assert.Equal(new[] { "Free Gems", "4" }, new[] { ui.m_title.text, ui.m_count.text });
 		ui.onClaimButtonClick();
+		Frames(1);
+		ui.closeAction();
 		FramesUntil(() => !ui.gameObject.activeSelf);
+		StandIn.Run(1);
 		Assert.Equal(4, user.getUserGoldBarBalance());
-		Assert.Contains("kFEInAppCashSource {Reward Video_4: Level_001}", Log);
+		Assert.Single(Regex.Matches(Log, "kFEInAppCashSource \\{Reward Video_4: Level_001\\}"));
 		Open(new Hashtable { { "product_type", (int)ProductType.eEnergy }, { "count", 3 }, { "title", "t" }, { "description", "d" } });
 		long energy = user.getCurrentEnergyCount();
 		ui.onClaimButtonClick();
 		FramesUntil(() => !ui.gameObject.activeSelf);
 		Assert.Equal(energy + 3, user.getCurrentEnergyCount());
 		Assert.Contains("kFEEnergySource {Reward Video_Energy_3: Level_001}", Log);
+
+		Open(ProductType.eCoin);
+		ui.onClaimButtonClick();
+		Frames(3);
+		UserInterfaceMangement.Instance().closeUI(ui);
+		Open(ProductType.eCoin);
+		StandIn.Run(1);
+		Assert.True(ui.gameObject.activeSelf);
+		Assert.Equal(125, user.getUserCashBalance());
+		ui.onClaimButtonClick();
+		ui.m_cashbalance.text = "x";
+		Frames(1);
+		Assert.Contains("System.FormatException", Log);
+		StandIn.Run(1);
+		Assert.True(ui.gameObject.activeSelf);
+		Assert.Equal(125, user.getUserCashBalance());
 	}
 
 	[Fact]
@@ -160,10 +179,13 @@ public class AdsTests : GameTest
 	}
 
 	[Fact]
-	public void AdSizeBridgeIsAndroidsWithFixedSizes()
+	public void AdSizeBridgeIsAndroidsWithTheScreensSizes()
 	{
 		IAdUtilityBridge bridge = AdUtilityBridge.Instance;
 		Assert.IsType<AdUtilityBridgeAndroid>(bridge);
-		Assert.Equal(new[] { 2208.0, 1242.0, 1104.0, 621.0, 2.0 }, new[] { bridge.deviceWidth(), bridge.deviceHeight(), bridge.width(), bridge.height(), bridge.convert(2208) });
+		Assert.Equal(new[] { 1920.0, 1080.0, 960.0, 540.0, 2.0 }, new[] { bridge.deviceWidth(), bridge.deviceHeight(), bridge.width(), bridge.height(), bridge.convert(2208) });
+		Screen.width = 2048;
+		Screen.height = 1536;
+		Assert.Equal(new[] { 2048.0, 1536.0, 1024.0, 768.0 }, new[] { bridge.deviceWidth(), bridge.deviceHeight(), bridge.width(), bridge.height() });
 	}
 }

@@ -144,6 +144,7 @@ public class BundleTests : GameTest
 			Assert.Equal(new object[] { "AssetDownloadUI:False" }, m_below.m_got);
 
 			Open();
+			Assert.True(m_ui.mDownloadButton.activeSelf && !m_ui.mActivityIndicator.activeSelf);
 			m_ui.closeAction();
 			Assert.False(m_ui.gameObject.activeSelf);
 			Assert.False(Alert.gameObject.activeSelf);

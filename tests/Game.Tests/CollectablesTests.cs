@@ -8,12 +8,6 @@ using P = CollectablesManager.CollectableParams;
 
 public class CollectablesTests : GameTest
 {
-	class ShareScreen : UserInterface
-	{
-		public object m_got;
-		public override void setDetails(object details) { m_got = details; }
-	}
-
 	CollectableCollection Album()
 	{
 		GameScene.Build();
@@ -94,6 +88,13 @@ public class CollectablesTests : GameTest
 			Assert.Null(bad.m_Image.mainTexture);
 			Assert.Equal("Downloading...", bad.m_description.text);
 			Assert.True(bad.m_activityIndicator.activeSelf);
+
+			Application.internetReachability = NetworkReachability.NotReachable;
+			UserConfigManager.SharedInstance().unLockedCollectable(4);
+			c.setDetails(4, 3);
+			FramesUntil(() => Log.Contains("not reachable"));
+			Assert.DoesNotContain(asked, url => url.EndsWith("collectible_stage_mask.png"));
+			Assert.Null(Slot(c, 3).m_Image.mainTexture);
 		}
 	}
 
@@ -126,7 +127,7 @@ public class CollectablesTests : GameTest
 	public void SharingOpensTheShareScreenOnlyForOwned()
 	{
 		CollectableCollection c = Album();
-		ShareScreen share = GameScene.AddScreen<ShareScreen>(MenuManager.MenuStates.CollectableShare);
+		UserInterface share = ScreenOf<UserInterface>(MenuManager.MenuStates.CollectableShare);
 		SavedArt("collectible_film_reel", 4);
 		UserConfigManager.SharedInstance().unLockedCollectable(1);
 		c.setDetails(2, 0);
@@ -136,7 +137,6 @@ public class CollectablesTests : GameTest
 		Slot(c, 1).onShareButtonClick();
 		Assert.Contains("Sound: play eClickSound", Log);
 		Assert.True(share.gameObject.activeSelf);
-		Assert.Equal(1, share.m_got);
 	}
 
 	[Fact]

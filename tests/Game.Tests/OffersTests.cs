@@ -71,6 +71,7 @@ public class OffersTests : GameTest
 		Assert.Equal(true, Record("id_7")["isExpired"]);
 		Assert.False(Record("id_8").ContainsKey("isExpired"));
 		Assert.Same(Record("id_8"), Offers.getCurrentAvailbleOfferForLocation(GameLocations.eStore));
+		Assert.Equal(8L, Offers.getCurrentAvailbleOfferDetailsForLocation(GameLocations.eStore)["id"]);
 		Assert.True(Offers.isOfferExistForLocation(GameLocations.eLevelMap));
 
 		Record("id_8")["expires_on"] = DateTime.Now.AddSeconds(-1).Ticks;

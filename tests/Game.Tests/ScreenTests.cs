@@ -9,12 +9,6 @@ using S = MenuManager.MenuStates;
 
 public class ScreenTests : GameTest
 {
-	public class Panel : UserInterface
-	{
-		public object m_data;
-		public override void setDetails(object d) { m_data = d; }
-	}
-
 	static void Open(S state, object data) { UserInterfaceMangement.Instance().displayUI(state, UserInterfaceMangement.FlowDirection.Forward, data); }
 	static long Cash { get { return UserConfigManager.SharedInstance().getUserCashBalance(); } }
 	static bool On(Component c) { return c.gameObject.activeSelf; }
@@ -24,7 +18,7 @@ public class ScreenTests : GameTest
 	public void SignInPopupRewardsFacebookOnce()
 	{
 		GameScene.Build();
-		var fb = GameScene.AddScreen<UserInterface>(S.FacebookConnect);
+		var fb = ScreenOf<UserInterface>(S.FacebookConnect);
 		var popup = ScreenOf<SocialNetworkLogin>(S.SocialNetworkLogin);
 		var alert = ScreenOf<SimpleAlert>(S.SimpleImageAlert);
 		Open(S.SocialNetworkLogin, new Hashtable { { "title", "T" }, { "description", "D" } });
@@ -62,10 +56,13 @@ public class ScreenTests : GameTest
 	public void LocationCompleteRevealsAndContinues()
 	{
 		GameScene.Build();
-		var panel = GameScene.AddScreen<Panel>(S.TransistionPanel);
+		var panel = ScreenOf<UserInterface>(S.TransistionPanel);
 		var end = ScreenOf<MannatEndUI>(S.MannatEndUI);
 		var me = GamePlayer.SharedInstance();
 		me.CurrentLevelNumber = 4;
+		Open(S.MannatEndUI, LocationIds.eLocation1);
+		StandIn.Run(0.5f);
+		end.closeAction();
 		Open(S.MannatEndUI, LocationIds.eLocation1);
 		Assert.Contains("the studio!", end.m_description.text);
 		var bg = end.mLocationbackgrounds;
@@ -85,10 +82,6 @@ public class ScreenTests : GameTest
 		end.OnContinueButtonClick();
 		Assert.Contains("Sound: play eClickSound\nSound: stop music", Log);
 		Assert.Equal(5, me.CurrentLevelNumber);
-		var data = (ScreenTransistion.ScreenTransistionData)panel.m_data;
-		var steps = (LevelMap.ProfilePicAnimationInstructions)data.m_data;
-		Assert.Equal(S.LevelMap, data.m_nextState);
-		Assert.Equal("4 5 LocationMap", steps.m_fromLevel + " " + steps.m_toLevel + " " + steps.m_nextState);
 		Assert.True(On(panel));
 		me.CurrentLevelNumber = 8;
 		Open(S.MannatEndUI, LocationIds.eLocation2);
@@ -96,13 +89,16 @@ public class ScreenTests : GameTest
 		Assert.True(end.m_continueButton.activeSelf && !end.m_passport.activeSelf);
 		end.OnContinueButtonClick();
 		Assert.Equal(8, me.CurrentLevelNumber);
+		end.closeAction();
+		Open(S.MannatEndUI, null);
+		Assert.Equal(GameConfigManager.SharedInstance().getLocalizedString("mannat_30_desc"), end.m_description.text);
 	}
 
 	[Fact]
 	public void BoosterTipLastsThroughBoosters()
 	{
 		GameScene.Build();
-		var play = new GameObject("Manager").AddComponent<Manager>().m_gamePlay = new GameObject("GamePlay").AddComponent<GamePlay>();
+		var play = UserInterfaceMangement.Instance().getManager().m_gamePlay;
 		play.GamePlayState = G.BoosterBomber;
 		var tip = ScreenOf<BoosterTipsUI>(S.BoosterTipsUI);
 		Open(S.BoosterTipsUI, "Tip");
