@@ -61,7 +61,8 @@ public class AndroidVMAXInterStitial : MonoBehaviour {
 
 	public void showAd(Action<bool> inCallback) {
 
-		// A null argument keeps the earlier callback, which willDismissAd then invokes.
+		// A null argument keeps the earlier callback, which willDismissAd invokes when this
+		// interstitial closes.
 		if(inCallback != null) {
 			m_Callback = inCallback;
 		}
@@ -146,9 +147,8 @@ public class AndroidVMAXInterStitial : MonoBehaviour {
 		}
 	}
 	public void willDismissAd(string unusedMessae) {
-		// This runs before the code is checked, so the stored callback fires for either ad
-		// closing.
-		if( m_Callback != null) {
+		// The stored callback is this interstitial's, so only its request code fires it.
+		if( m_Callback != null && Convert.ToInt32 (unusedMessae) == 1) {
 			m_Callback(true);
 		}
 	

@@ -180,6 +180,9 @@ public class AndroidVMAXUnityRewardVideo : MonoBehaviour {
 
 	public void onRewardVideoPlaybackError (string error){
 		RewardVideoAds.SharedInstance ().onRewardVideoPlaybackError();
+		if(m_Callback != null) {
+			m_Callback(false);
+		}
 		Debug.Log("Video onRewardVideoPlaybackError : " + error);
 
 		RewardVideoAds.SharedInstance().m_VMAX_ANDROID.isRewardVideoDownloaded = false;
@@ -188,11 +191,17 @@ public class AndroidVMAXUnityRewardVideo : MonoBehaviour {
 
 	public void onRewardVideoInterrupted (string message){
 		RewardVideoAds.SharedInstance ().onRewardVideoInterrupted();
+		if(m_Callback != null) {
+			m_Callback(false);
+		}
 		Debug.Log("Video onRewardVideoInterrupted : " + message);
 	}
 
 	public void onRewardVideoCompleted (string reward){
 		RewardVideoAds.SharedInstance ().onRewardVideoCompleted();
+		if(m_Callback != null) {
+			m_Callback(true);
+		}
 		Debug.Log("Video onRewardVideoCompleted : " + reward);
 	}
 }

@@ -64,11 +64,13 @@ public class AssetBundleManager : MonoBehaviour {
     }
 
 
-    public void loadCachedAssetBundle(string url, string name)
+    public IEnumerator loadCachedAssetBundle(string url, string name)
     {
         WWW downloadedCache = WWW.LoadFromCacheOrDownload(url, 1);        
+        yield return downloadedCache;
         AssetBundle loadedAssets = downloadedCache.assetBundle;
         loadedAssets.LoadAsset(name);
+        downloadedCache.Dispose();
     }
 
     /// <summary>
@@ -113,6 +115,7 @@ public class AssetBundleManager : MonoBehaviour {
 			m_DownloadBundle.Dispose();
 			m_DownloadBundle = null;
 		}
+		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 	}
 
 	IEnumerator DownloadAndCache(string inAssetURL,Action<float> inProgressCallback,Action<bool> inCompletCallback)
@@ -126,15 +129,16 @@ public class AssetBundleManager : MonoBehaviour {
 		//*********************Download Single AB file from server
 		if (m_DownloadBundle != null) 
 		{
-			// Disposing here cancels an earlier download, whose coroutine then reads this same
-			// field.
+			// Disposing here cancels an earlier download, whose coroutine then sees the field hold
+			// another request and ends.
 			m_DownloadBundle.Dispose();
 		}
-		m_DownloadBundle = WWW.LoadFromCacheOrDownload (inAssetURL, 1);
+		WWW download = WWW.LoadFromCacheOrDownload (inAssetURL, 1);
+		m_DownloadBundle = download;
 
-		// The field turns null when StopDownloadInProgress runs; the check after the loop then
-		// skips both completion outcomes.
-		while (m_DownloadBundle!= null && m_DownloadBundle.isDone == false) 							//downloading at progress
+		// The field turns null when StopDownloadInProgress runs, or holds a newer request; the
+		// check after the loop then skips both completion outcomes.
+		while (m_DownloadBundle == download && m_DownloadBundle.isDone == false) 							//downloading at progress
 		{
 			if(inProgressCallback != null)
 			{
@@ -151,10 +155,11 @@ public class AssetBundleManager : MonoBehaviour {
 		}
 
 
-		if(m_DownloadBundle != null)
+		if(m_DownloadBundle == download)
 		{
 		if(m_DownloadBundle.error != null ||  isNetworkAvl==false)			//download fails
 		{
+			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			Debug.Log("Download not Completed");
 			if(inCompletCallback != null)
 			{
@@ -194,7 +199,7 @@ public class AssetBundleManager : MonoBehaviour {
             
 		}
         }
-		if (m_DownloadBundle != null)
+		if (m_DownloadBundle == download)
 		{
 			m_DownloadBundle.Dispose();
 		}

@@ -748,6 +748,10 @@ public class ContestManager : IDisposable
 			m_ContestId = Convert.ToInt32(m_contestDetails["contest_id"]);
 			m_ContestStartLevel = Convert.ToInt32(m_contestDetails["start_level"]);
 		}	
+		// The previous contest's goals go; a goal type the new config lacks stays null.
+		m_targetGestures = null;
+		m_targetCharacters = null;
+		m_targetGems = null;
 		try
 		{
 			goals = m_contestDetails["target_goals"] as Dictionary<string, object>;

@@ -30,7 +30,12 @@ public class FBInterstitialAds : MonoBehaviour {
 	
 	public void InitializeInterstitial(){
 		DebugUtility.Log ("FBInterstitialAds: Initialize FB Interstitial");
-		// A fresh ad object is built on every initialize, including after each close.
+		// A fresh ad object is built on every initialize, including after each close; the one
+		// before it is disposed.
+		if (interstitialAd != null)
+		{
+			interstitialAd.Dispose();
+		}
 		InterstitialAd tempInterstitialAd = new InterstitialAd("YOUR_PLACEMENT_ID");
 		interstitialAd = tempInterstitialAd;
 		interstitialAd.Register (this.gameObject);

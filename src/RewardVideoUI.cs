@@ -33,6 +33,8 @@ public class RewardVideoUI : UserInterface
 			mCoinPanel.SetActive(true);
 			mGemPanel.SetActive(false);
 			m_OfferGemSprite.SetActive(false);
+			mEnergyPanel.SetActive(false);
+			m_OfferEnergySprite.SetActive(false);
 		}
 		else if(mPtype == ProductType.eGoldBar)
 		{
@@ -41,6 +43,8 @@ public class RewardVideoUI : UserInterface
 			m_CoinIcon.spriteName="gem";
 			mCoinPanel.SetActive(false);
 			mGemPanel.SetActive(true);
+			mEnergyPanel.SetActive(false);
+			m_OfferEnergySprite.SetActive(false);
 		}
 		else
 		{

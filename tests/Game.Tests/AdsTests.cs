@@ -17,11 +17,13 @@ public class AdsTests : GameTest
 		var fb = GameScene.m_ads.GetComponent<FBInterstitialAds>();
 		bool? shown = null;
 		Frames(1);
+		fb.InitializeInterstitial();
 		fb.ShowInterstitial(r => shown = r);
 		InterstitialAd.ViewerClose();
 		Frames(1);
 		Assert.Null(shown);
 		Assert.True(fb.isFBInterstitialCached);
+		Assert.Equal(1, Count("Delivered {FB Interstitial Ad"));
 		Assert.Matches("kFEAdInterstitialRequests {FB Interstitial Ad: Level_001}[\\s\\S]*kFEAdInterstitialDelivered {FB Interstitial Ad: Level_001}", Log);
 		fb.ShowInterstitial(r => shown = r);
 		InterstitialAd.ViewerClick();
@@ -32,7 +34,7 @@ public class AdsTests : GameTest
 		Assert.True(shown);
 		Assert.False(fb.isFBInterstitialCached);
 		Assert.Equal(1, Count("Showed {FB Interstitial Ad"));
-		Assert.Equal(2, Count("Requests {FB Interstitial Ad"));
+		Assert.Equal(3, Count("Requests {FB Interstitial Ad"));
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Frames(1);
 		Assert.True(fb.isFBInterstitialFailedToCache);
@@ -59,7 +61,14 @@ public class AdsTests : GameTest
 		Assert.False(vi.InterstitialCached);
 		Assert.Equal(1, Count("Showed {VMAX-Interstitial"));
 		Assert.Equal(2, Count("Requests {VMAX-Interstitial"));
+		shown = null;
+		FramesUntil(() => rv.isRewardVideoDownloaded);
+		rv.showVideoAd(null);
+		VMAXPlugin.ViewerClose();
+		Frames(1);
+		Assert.Null(shown);
 		Application.internetReachability = NetworkReachability.NotReachable;
+		vi.cacheAD();
 		rv.cacheVideoAd();
 		Frames(1);
 		Assert.True(vi.InterstitialFailedToCache);

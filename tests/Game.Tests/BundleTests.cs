@@ -31,7 +31,7 @@ public class BundleTests : GameTest
 		m_theatre = GameConfigManager.SharedInstance().getURLForTheatre();
 		Frames(1);
 		UserInterfaceMangement.Instance().displayUI(MenuManager.MenuStates.LocationMap, UserInterfaceMangement.FlowDirection.Forward, null);
-		return new TestProxy(url => Tuple.Create(url == m_croatia || url == m_theatre ? m_status : 404, new byte[20000]), 5);
+		return new TestProxy(url => Tuple.Create(url.EndsWith(".unity3d") ? m_status : 404, new byte[20000]), 5);
 	}
 
 	void Open()
@@ -58,7 +58,6 @@ public class BundleTests : GameTest
 			Assert.Contains(progress, p => p > 0 && p < 1);
 			Assert.All(progress, p => Assert.InRange(p, 0f, 1f));
 			Assert.True(m.checkIfAssetAvailable(m_croatia));
-			m.loadCachedAssetBundle(m_croatia, "Croatia");
 			Assert.Contains("Flurry: kFEAssetDownload {Croatia: Download Completed}", Log);
 			progress.Clear();
 			done = null;
@@ -86,6 +85,18 @@ public class BundleTests : GameTest
 			StandIn.Run(1);
 			Assert.Null(done);
 			Assert.False(m.checkIfAssetAvailable(m_theatre));
+			bool? replaced = null;
+			m.downloadAssetBundles(m_theatre, null, r => replaced = r);
+			Frames(3);
+			m.downloadAssetBundles(m_theatre, null, r => done = r);
+			FramesUntil(() => done != null);
+			Assert.True(done);
+			Assert.Null(replaced);
+			string spare = m_theatre.Replace("theatre", "spare");
+			m.StartCoroutine(m.loadCachedAssetBundle(spare, "Spare"));
+			FramesUntil(() => m.checkIfAssetAvailable(spare));
+			Frames(1);
+			Assert.DoesNotContain("Exception", Log);
 			Assert.Equal(new[] { 5.33f, 3.20f, 1f, 1f }, new[] { LocationIds.eLocation2, LocationIds.eLocation3, LocationIds.eLocation1, LocationIds.eLocation0 }.Select(m.getAssetBundleSize));
 		}
 	}

@@ -80,6 +80,10 @@ public class ContestTests : GameTest
 		Assert.Equal(9, ContestManager.SharedInstance().getUserContestId());
 		Assert.Equal(0, ContestManager.SharedInstance().getTotalAchieved());
 		Assert.Equal(3, ContestManager.SharedInstance().getRemaingGoalTypes());
+		Server("{\"contest_id\":8,\"start_level\":2}", 0);
+		Restart();
+		ContestManager.SharedInstance().checkForContest(b => result = b);
+		Assert.Equal(0, ContestManager.SharedInstance().getRemaingGoalTypes());
 
 		Local(Contest(7, 2, "\"participant\":true,\"user_id\":\"fb7\","));
 		Server(Contest(7, 0, "\"remaining_time\":60,"), 1);

@@ -10,8 +10,8 @@ namespace AudienceNetwork.Utility
 
         private static IAdUtilityBridge createInstance()
         {
-            // Every platform except the macOS editor, iOS included, gets the Android bridge.
-            if (Application.platform != RuntimePlatform.OSXEditor)
+            // Only Android gets the Android bridge; every other platform gets this one.
+            if (Application.platform == RuntimePlatform.Android)
             {
                 return new AdUtilityBridgeAndroid();
             }
