@@ -62,7 +62,6 @@ public class AdsTests : GameTest
 		Assert.Equal(1, Count("Showed {VMAX-Interstitial"));
 		Assert.Equal(2, Count("Requests {VMAX-Interstitial"));
 		shown = null;
-		FramesUntil(() => rv.isRewardVideoDownloaded);
 		rv.showVideoAd(null);
 		VMAXPlugin.ViewerClose();
 		Frames(1);
