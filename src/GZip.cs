@@ -27,16 +27,12 @@ public class GZip : IDisposable
 
     public static string Compress(string raw)
 	{
-		string finalResult = null;
-		finalResult = (string)m_pluginGZAndroidJavaClass.CallStatic<string>("GZcompress", raw);
-		return finalResult;
+		return m_pluginGZAndroidJavaClass.CallStatic<string>("GZcompress", raw);
 	}
 
 	public static string DecompressBase64(string gzip)
 	{
-		string finalResult = null;
-		finalResult = (string)m_pluginGZAndroidJavaClass.CallStatic<string>("GZdecompress", gzip);
-		return finalResult;
+		return m_pluginGZAndroidJavaClass.CallStatic<string>("GZdecompress", gzip);
 	}
 
     public void Dispose()
