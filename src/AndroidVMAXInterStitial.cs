@@ -122,8 +122,8 @@ public class AndroidVMAXInterStitial : MonoBehaviour {
 	public void adViewDidLoadAd (string requestCode) {
 		DebugUtility.Log("adViewDidLoadAd requestCode : " + requestCode);
 	}
-	public void didFailedToCacheAd(string unusedMessae) {
-		int rc = Convert.ToInt32 (unusedMessae);
+	public void didFailedToCacheAd(string requestCode) {
+		int rc = Convert.ToInt32 (requestCode);
 		if (rc == 1) {
 			isInterstitialFailedToCache = true;
 			isInterstitialCached = false;
@@ -133,9 +133,9 @@ public class AndroidVMAXInterStitial : MonoBehaviour {
 		}
 	}
 
-	public void didInteractWithAd(string unusedMessae) {
+	public void didInteractWithAd(string requestCode) {
 		DebugUtility.Log ("didInteractWithAd");
-		int rc = Convert.ToInt32 (unusedMessae);
+		int rc = Convert.ToInt32 (requestCode);
 		if (rc == 1) {
 			FlurryManager.SharedInstance ().m_FlurryAttributeDict.Clear ();
 			FlurryManager.SharedInstance ().m_FlurryAttributeDict.Add ("VMAX-Interstitial", "Level_" + GamePlayer.SharedInstance().CurrentLevelNumber.ToString("000"));
@@ -146,13 +146,13 @@ public class AndroidVMAXInterStitial : MonoBehaviour {
 			FlurryManager.SharedInstance ().LogEventWithParameter (FlurryEventType.FlurryEventWithParameter, FlurryEvent.kFEAdInterstitialClicked, FlurryManager.SharedInstance ().m_FlurryAttributeDict, false);
 		}
 	}
-	public void willDismissAd(string unusedMessae) {
+	public void willDismissAd(string requestCode) {
 		// The stored callback is this interstitial's, so only its request code fires it.
-		if( m_Callback != null && Convert.ToInt32 (unusedMessae) == 1) {
+		if( m_Callback != null && Convert.ToInt32 (requestCode) == 1) {
 			m_Callback(true);
 		}
 	
-		int rc = Convert.ToInt32 (unusedMessae);
+		int rc = Convert.ToInt32 (requestCode);
 		if (rc == 1) {
 			FlurryManager.SharedInstance ().m_FlurryAttributeDict.Clear ();
 			FlurryManager.SharedInstance ().m_FlurryAttributeDict.Add ("VMAX-Interstitial", "Level_" + GamePlayer.SharedInstance().CurrentLevelNumber.ToString("000"));
@@ -171,12 +171,12 @@ public class AndroidVMAXInterStitial : MonoBehaviour {
 			RewardVideoAds.SharedInstance().m_VMAX_ANDROID.isRewardVideoDownloaded = false;
 			RewardVideoAds.SharedInstance().m_VMAX_ANDROID.cacheVideoAd ();
 		}
-		DebugUtility.Log("willDismissAd" + unusedMessae);
+		DebugUtility.Log("willDismissAd" + requestCode);
 	}
-	public void willLeaveApp(string unusedMessae) {
+	public void willLeaveApp(string requestCode) {
 		DebugUtility.Log ("willLeaveApp");
 	}
-	public void willPresentAd(string unusedMessae) {
+	public void willPresentAd(string requestCode) {
 		DebugUtility.Log ("willPresentAd");
 	}
 

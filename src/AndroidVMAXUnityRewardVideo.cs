@@ -81,7 +81,7 @@ public class Offerwall : MonoBehaviour {
 
 
 public class AndroidVMAXUnityRewardVideo : MonoBehaviour {
-	WalletElement walletElement1;
+	WalletElement walletElement;
 
 	string walletElementName = "Gold Coins";
 
@@ -120,10 +120,10 @@ public class AndroidVMAXUnityRewardVideo : MonoBehaviour {
 	void InitializeVservAd() {
 		VMAXPlugin.initVmaxSdk();
 
-		walletElement1 = new WalletElement(this.walletElementName);
-		walletElement1.setCallbackHandlerName(gameObject.name);
-		walletElement1.setWalletListener();
-		walletElement1.setCurrencyIcon("coin");
+		walletElement = new WalletElement(this.walletElementName);
+		walletElement.setCallbackHandlerName(gameObject.name);
+		walletElement.setWalletListener();
+		walletElement.setCurrencyIcon("coin");
 
 		RewardVideo rewardVideo = new RewardVideo(walletElementName);
 		rewardVideo.setDelegate();

@@ -107,14 +107,14 @@ public class AssetDownloadUI : UserInterface
         // once the player answers yes.
         if (isDownloading)
         {
-            SimpleAlert.AlertDetails proceedXTimeAwardDetails = new SimpleAlert.AlertDetails(GameConfigManager.SharedInstance().getLocalizedString("asset_download_progress_title"),
+            SimpleAlert.AlertDetails alertDetails = new SimpleAlert.AlertDetails(GameConfigManager.SharedInstance().getLocalizedString("asset_download_progress_title"),
                                                                                              GameConfigManager.SharedInstance().getLocalizedString("asset_download_progress_desc"),
                                                                                              AlertReasons.eDownloadProgress,
                                                                                              true,
                                                                                              false,
                                                                                              GameConfigManager.SharedInstance().getLocalizedString("yes"));
 
-            UserInterfaceMangement.Instance().displayUI(MenuManager.MenuStates.SimpleAlert, UserInterfaceMangement.FlowDirection.Forward, proceedXTimeAwardDetails, true);
+            UserInterfaceMangement.Instance().displayUI(MenuManager.MenuStates.SimpleAlert, UserInterfaceMangement.FlowDirection.Forward, alertDetails, true);
         }
         else
         {
@@ -159,14 +159,14 @@ public class AssetDownloadUI : UserInterface
                     // Progress is reset to 0 on failure so the next attempt starts from an empty
                     // bar.
                     UpdateFillAmount(0);
-                    SimpleAlert.AlertDetails proceedXTimeAwardDetails = new SimpleAlert.AlertDetails(GameConfigManager.SharedInstance().getLocalizedString("connection_error_asset_title"),
+                    SimpleAlert.AlertDetails alertDetails = new SimpleAlert.AlertDetails(GameConfigManager.SharedInstance().getLocalizedString("connection_error_asset_title"),
                                                                                          GameConfigManager.SharedInstance().getLocalizedString("connection_error_asset_desc"),
                                                                                          AlertReasons.eNoNetwork,
                                                                                          true,
                                                                                          false,
                                                                                          GameConfigManager.SharedInstance().getLocalizedString("ok"));
 
-                    UserInterfaceMangement.Instance().displayUI(MenuManager.MenuStates.SimpleAlert, UserInterfaceMangement.FlowDirection.Forward, proceedXTimeAwardDetails, true);
+                    UserInterfaceMangement.Instance().displayUI(MenuManager.MenuStates.SimpleAlert, UserInterfaceMangement.FlowDirection.Forward, alertDetails, true);
                 }
                 
 			}

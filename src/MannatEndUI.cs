@@ -91,7 +91,7 @@ public class MannatEndUI : UserInterface
 		{
 			// details must be a boxed int or a LocationIds value, or the unboxing cast throws.
 			mlocationId = (LocationIds)(int)details;
-			if((int)mlocationId == 0)
+			if(mlocationId == LocationIds.eLocation0)
 			{
 				m_description.text = GameConfigManager.SharedInstance().getLocalizedString("mannat_30_desc");
 			}

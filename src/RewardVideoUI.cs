@@ -208,12 +208,10 @@ public class RewardVideoUI : UserInterface
 	{
 		if (details != null)
 		{
-			Type typeAI = details.GetType();
-			if (typeAI == typeof(ProductType))
+			Type detailsType = details.GetType();
+			if (detailsType == typeof(ProductType))
 			{
-				// The unboxing cast needs the boxed value to be exactly ProductType; unboxing to
-				// int is allowed because the enum's underlying type is int.
-				mPtype = (ProductType)(int)details;
+				mPtype = (ProductType)details;
 				m_title.text = GameConfigManager.SharedInstance().getLocalizedString("reward_collect_title");
 				m_description.text = GameConfigManager.SharedInstance().getLocalizedString("collect_reward_desc");
 				
