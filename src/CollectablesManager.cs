@@ -8,9 +8,8 @@ public class CollectablesManager : System.IDisposable
     
     private CollectablesManager()
     {
-		m_collectablesInfo = new List<object>();
-		// Replaces the empty list just created; if "collectibles" is missing or not a
-		// List<object>, the field ends up null and COLLECTABLE_COUNT reports 0.
+		// If "collectibles" is missing or not a List<object>, the field ends up null and
+		// COLLECTABLE_COUNT reports 0.
 		m_collectablesInfo = GameConfigManager.SharedInstance().CollectablesInfo["collectibles"] as List<object>;
         
     }
@@ -97,9 +96,7 @@ public class CollectablesManager : System.IDisposable
 	public void updateCollectables()
 	{
 		
-		int levelProgressCount = 0;
-		
-			levelProgressCount = GameConfigManager.SharedInstance ().LevelProgress.Count;
+		int levelProgressCount = GameConfigManager.SharedInstance ().LevelProgress.Count;
 
 		for (int  i = 0;i<m_collectablesInfo.Count;i++) 
 		{ 

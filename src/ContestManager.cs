@@ -51,29 +51,25 @@ public class ContestManager : IDisposable
 		}
 		if(goals != null)
 		{
-			Dictionary<string,object> targetGoals = goals;
-			if (targetGoals.ContainsKey("target_gestures"))
+			if (goals.ContainsKey("target_gestures"))
 			{
-				m_targetGestures = new List<object>();
 				// The list from the config is used directly, not copied, so changes to achieved
 				// values also change the config dictionary.
-				m_targetGestures = (List<object>)(targetGoals["target_gestures"]);
+				m_targetGestures = (List<object>)(goals["target_gestures"]);
 			}
 			else
 			{
 			} 
-			if (targetGoals.ContainsKey("target_characters"))
+			if (goals.ContainsKey("target_characters"))
 			{
-				m_targetCharacters = new List<object>();
-				m_targetCharacters = ((List<object>)(targetGoals["target_characters"]));
+				m_targetCharacters = ((List<object>)(goals["target_characters"]));
 			}
 			else 
 			{
 			}
-			if (targetGoals.ContainsKey("target_gems"))
+			if (goals.ContainsKey("target_gems"))
 			{
-				m_targetGems = new List<object>();
-				m_targetGems = (List<object>)(targetGoals["target_gems"]);
+				m_targetGems = (List<object>)(goals["target_gems"]);
 			}
 			else
 			{
@@ -691,7 +687,6 @@ public class ContestManager : IDisposable
 	
 	public void isAlreadyAddedToContestLeaderboardList(Action<bool> callback)
 	{
-			bool retVal = false;	
 			ServerManager.SharedInstance().isExistInContestLeaderBoardList(m_ContestId,delegate(ServerResponse obj)
 			{	Debug.Log("HELLOe "+obj.m_data);
 				foreach(KeyValuePair<string,object> path in (Dictionary<string,object>)obj.m_data)
@@ -704,9 +699,7 @@ public class ContestManager : IDisposable
 					Dictionary<string,object> response = obj.m_data as Dictionary<string,object>;
 					// Throws if the response has no boolean "available", leaving the callback
 					// uncalled.
-					bool available = (bool)response["available"];
-					retVal = available;
-					callback(retVal);
+					callback((bool)response["available"]);
 				}
 				else
 				{
@@ -762,27 +755,23 @@ public class ContestManager : IDisposable
 		}
 		if(goals != null)
 		{
-			Dictionary<string,object> targetGoals = goals;
-			if (targetGoals.ContainsKey("target_gestures"))
+			if (goals.ContainsKey("target_gestures"))
 			{
-				m_targetGestures = new List<object>();
-				m_targetGestures = (List<object>)(targetGoals["target_gestures"]);
+				m_targetGestures = (List<object>)(goals["target_gestures"]);
 			}
 			else
 			{
 			} 
-			if (targetGoals.ContainsKey("target_characters"))
+			if (goals.ContainsKey("target_characters"))
 			{
-				m_targetCharacters = new List<object>();
-				m_targetCharacters = ((List<object>)(targetGoals["target_characters"]));
+				m_targetCharacters = ((List<object>)(goals["target_characters"]));
 			}
 			else 
 			{
 			}
-			if (targetGoals.ContainsKey("target_gems"))
+			if (goals.ContainsKey("target_gems"))
 			{
-				m_targetGems = new List<object>();
-				m_targetGems = (List<object>)(targetGoals["target_gems"]);
+				m_targetGems = (List<object>)(goals["target_gems"]);
 			}
 			else
 			{

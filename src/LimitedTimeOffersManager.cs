@@ -127,17 +127,17 @@ public class LimitedTimeOffersManager : MonoBehaviour
 
 					// Only one-time offers are expired here; ordinary offers expire through the
 					// timer in Update.
-					if(isOneTimeOffer && m_UsersoffersConfig.ContainsKey("id_" + id.ToString()))
+					if(isOneTimeOffer && m_UsersoffersConfig.ContainsKey("id_" + id))
 					{
-						Dictionary<string, object> offerUser = m_UsersoffersConfig["id_" + id.ToString()] as Dictionary<string, object>;
+						Dictionary<string, object> offerUser = m_UsersoffersConfig["id_" + id] as Dictionary<string, object>;
 						offerUser["isExpired"] = true;
-						if(!m_UsersoffersConfig.ContainsKey("id_" + id.ToString()))
+						if(!m_UsersoffersConfig.ContainsKey("id_" + id))
 						{	
-							m_UsersoffersConfig.Add("id_" + id.ToString(), offerUser);
+							m_UsersoffersConfig.Add("id_" + id, offerUser);
 						}
 						else
 						{
-							m_UsersoffersConfig["id_" + id.ToString()] = offerUser;
+							m_UsersoffersConfig["id_" + id] = offerUser;
 						}
 						saveUsersOffersDetails();
 					}
@@ -168,8 +168,7 @@ public class LimitedTimeOffersManager : MonoBehaviour
 			if(offerId != string.Empty)
 			{
 				// Returns the listed server offer whose id is the found one.
-				Dictionary<string, object> offerToreturn = ((List<System.Object>)m_offersConfig["limited_time"]).Find(o => ((Dictionary<string, object>)o)["id"].ToString() == offerId) as Dictionary<string, object>;
-				offer = offerToreturn;
+				offer = ((List<System.Object>)m_offersConfig["limited_time"]).Find(o => ((Dictionary<string, object>)o)["id"].ToString() == offerId) as Dictionary<string, object>;
 			}
 		}
 		
@@ -286,8 +285,7 @@ public class LimitedTimeOffersManager : MonoBehaviour
 
 							for(int i = 0 ;i < offersList.Count; i++ )
 							{
-								Dictionary<string, object> offer = new Dictionary<string, object>();
-								offer = offersList[i] as Dictionary<string, object>;
+								Dictionary<string, object> offer = offersList[i] as Dictionary<string, object>;
 
 								string id = "420";
 								try{ id 				= offer["id"].ToString(); 					} catch (Exception ex) {}
@@ -329,8 +327,7 @@ public class LimitedTimeOffersManager : MonoBehaviour
 
 								for(int i = 0 ;i < offersList.Count; i++ )
 								{
-									Dictionary<string, object> offer = new Dictionary<string, object>();
-									offer = offersList[i] as Dictionary<string, object>;
+									Dictionary<string, object> offer = offersList[i] as Dictionary<string, object>;
 									
 									string id = "420";
 									try	{ id = offer["id"].ToString(); 					} catch (Exception ex) {}
